@@ -122,7 +122,7 @@ public static class Program
         foreach (Component c in go.GetComponents<Component>())
         {
             var members = new System.Collections.Generic.List<string>();
-            for (Type t = c.GetType(); t != typeof(Behaviour) && t != typeof(Component) && t != typeof(MonoBehaviour); t = t.BaseType)
+            for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
             {
                 // The game's own fields, serialized or not; of the engine's types, only what is public.
                 BindingFlags flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.DeclaredOnly

@@ -97,7 +97,7 @@ public static class Scenes
         for (int i = 0; i < 4; i++)
         {
             GameObject door = Go("Door" + (i + 1), 434 + 4 * i, 0.5f, 470, tag: "Door" + (i + 1));
-            Box(door, new Vector3(2, 3, 0.5f), 1.5f);
+            Box(door, new Vector3(2, 3, 0.5f), 1);
             doors[i] = Clips(door, ("Open", 1));
         }
 

@@ -99,7 +99,7 @@ namespace UnityEngine
             return hitInfo.collider is not null;
         }
 
-        /// <summary>The slab test; a ray that starts inside the box does not hit it.</summary>
+        /// <summary>The slab test; a ray that starts inside the box, or runs along a face, does not hit it.</summary>
         internal static bool Hit(Bounds box, Vector3 origin, Vector3 direction, float max, out float distance)
         {
             distance = 0;
@@ -111,8 +111,8 @@ namespace UnityEngine
                 inside &= origin[i] > min[i] && origin[i] < top[i];
                 if (Math.Abs(direction[i]) < 1e-9)
                 {
-                    if (origin[i] < min[i] || origin[i] > top[i])
-                        return false;
+                    if (origin[i] <= min[i] || origin[i] >= top[i])
+                        return false; // parallel to this axis and outside, or grazing a face
                     continue;
                 }
                 double a = (min[i] - origin[i]) / direction[i], b = (top[i] - origin[i]) / direction[i];
@@ -122,7 +122,7 @@ namespace UnityEngine
                     return false;
             }
             distance = (float)near;
-            return !inside;
+            return !inside && far > 1e-5; // a ray that leaves from a face does not hit it
         }
 
         static bool Overlap(Bounds a, Bounds b, float margin)
