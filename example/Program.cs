@@ -26,7 +26,7 @@ public static class Program
         }
         Scenes.Fill();
         SceneManager.LoadScene(0);
-        Engine.Frame();
+        Engine.Run(2 * Engine.FrameSeconds);
         string line;
         while (!Engine.Quitting && (line = Console.ReadLine()) != null)
         {
@@ -89,7 +89,7 @@ public static class Program
                 break;
             case "load":
                 SceneManager.LoadScene(int.Parse(a[1]));
-                Engine.Frame();
+                Engine.Run(2 * Engine.FrameSeconds); // the scene loads at the end of a frame, its Starts run in the next
                 break;
             case "quit":
                 Application.Quit();

@@ -27,7 +27,6 @@ public static class Game
         AndroidActivity.MoreGames = moreGames;
         Scenes.Fill();
         Load(0);
-        Engine.Frame();
         if (scene != 0)
             Load(scene);
     }
@@ -35,7 +34,7 @@ public static class Game
     public static void Load(int scene)
     {
         SceneManager.LoadScene(scene);
-        Engine.Frame();
+        Engine.Run(2 * Engine.FrameSeconds);
     }
 
     public static GameObject Find(string name) => GameObject.Find(name);

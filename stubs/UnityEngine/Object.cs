@@ -49,6 +49,8 @@ namespace UnityEngine
             return (T)(Object)copy;
         }
 
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.Live<T>().ToArray();
+
         public static void DontDestroyOnLoad(Object target) => ((target as Component)?.gameObject ?? (GameObject)target).kept = true;
     }
 
