@@ -11,10 +11,11 @@ using Xunit;
 /// <summary>A fresh launch of the game on the stand-in engine, and a few ways to look inside it.</summary>
 public static class Game
 {
-    /// <summary>Loads the menu, as the program does, and then the game scene if asked.</summary>
-    public static void Launch(int scene = 0, int ads = 1, int moreGames = 1)
+    /// <summary>Loads the menu, as the program does, and then the game scene if asked; saved runs first, as a saved game.</summary>
+    public static void Launch(int scene = 0, int ads = 1, int moreGames = 1, Action saved = null)
     {
         Engine.Reset();
+        saved?.Invoke();
         foreach (FieldInfo f in typeof(SDKManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
             .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => !f.IsInitOnly && !f.IsLiteral))
         {

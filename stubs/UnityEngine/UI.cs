@@ -24,8 +24,6 @@ namespace UnityEngine.UI
     public class Text : Behaviour
     {
         string value = "";
-        /// <summary>The mesh's vertices after the effects, four a glyph.</summary>
-        public Vector3[] vertices = new Vector3[0];
 
         public string text
         {
@@ -41,6 +39,9 @@ namespace UnityEngine.UI
                 vertices = mesh.vertices.Select(v => v.position).ToArray();
             }
         }
+
+        /// <summary>The mesh's vertices after the effects, four a glyph.</summary>
+        public Vector3[] vertices { get; private set; } = new Vector3[0];
 
         static UIVertex Vertex(float x, float y) => new UIVertex { position = new Vector3(x, y, 0) };
     }
