@@ -186,7 +186,7 @@ namespace UnityEngine
         public static float time => (float)Engine.time;
     }
 
-    public enum KeyCode { None = 0, Return = 13, Escape = 27, Space = 32 }
+    public enum KeyCode { None = 0, Escape = 27 }
 
     public static class Input
     {
@@ -196,7 +196,7 @@ namespace UnityEngine
         public static void Press(KeyCode key) => down.Add(key);
     }
 
-    public enum RuntimePlatform { WindowsEditor = 7, Android = 11 }
+    public enum RuntimePlatform { Android = 11 }
 
     public static class Application
     {

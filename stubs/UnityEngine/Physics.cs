@@ -72,7 +72,6 @@ namespace UnityEngine
         public float mass = 1;
         public Vector3 velocity, centerOfMass;
         public bool isKinematic;
-        public bool useGravity = true;
         internal Vector3 force;
 
         public Vector3 position { get => transform.position; set => transform.position = value; }
@@ -141,7 +140,7 @@ namespace UnityEngine
             {
                 if (!body.isKinematic)
                 {
-                    body.velocity += ((body.useGravity ? gravity : Vector3.zero) + body.force / body.mass) * dt;
+                    body.velocity += (gravity + body.force / body.mass) * dt;
                     body.position += body.velocity * dt;
                     Collider own = body.GetComponent<Collider>();
                     foreach (Collider ground in colliders)

@@ -80,7 +80,7 @@ namespace UnityEngine.EventSystems
 {
     public class BaseEventData { }
     public class PointerEventData : BaseEventData { }
-    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick }
+    public enum EventTriggerType { PointerDown = 2, PointerClick = 4 }
 
     public class EventTrigger : MonoBehaviour
     {
