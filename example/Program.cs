@@ -108,8 +108,7 @@ public static class Program
     static void Set(string objectName, string path, string value)
     {
         string[] p = path.Split('.');
-        Type type = typeof(Scenes).Assembly.GetReferencedAssemblies().Select(Assembly.Load).SelectMany(x => x.GetTypes())
-            .First(x => x.Name == p[0]);
+        Type type = typeof(GameObject).Assembly.GetTypes().Concat(typeof(SDKManager).Assembly.GetTypes()).First(x => x.Name == p[0]);
         bool isStatic = type.GetMember(p[1], BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Length > 0;
         GameObject go = isStatic ? null : Find(objectName);
         object target = isStatic ? type : type == typeof(GameObject) ? go : go.GetComponent(type);
