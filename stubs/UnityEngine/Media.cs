@@ -15,7 +15,6 @@ namespace UnityEngine
         public float speed = 1, time, length;
         internal bool playing;
         internal AnimationState Copy() => (AnimationState)MemberwiseClone();
-        public override string ToString() => (playing ? "playing " : "stopped ") + time.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public enum PlayMode { StopSameLayer, StopAll }
