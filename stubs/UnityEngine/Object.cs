@@ -99,14 +99,17 @@ namespace UnityEngine
         internal void Wake(bool enabling)
         {
             foreach (Component c in components.ToList())
-            {
-                bool first = !c.awoken;
-                c.awoken = true;
-                if (first)
-                    c.Send("Awake");
-                if ((first || enabling) && c is Behaviour b && b.enabled && activeInHierarchy)
-                    c.Send("OnEnable");
-            }
+                Wake(c, enabling);
+        }
+
+        void Wake(Component c, bool enabling)
+        {
+            bool first = !c.awoken;
+            c.awoken = true;
+            if (first)
+                c.Send("Awake");
+            if ((first || enabling) && c is Behaviour b && b.enabled && activeInHierarchy)
+                c.Send("OnEnable");
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -120,12 +123,7 @@ namespace UnityEngine
             c.go = this;
             components.Add(c);
             if (!prefab && !Engine.loading && activeInHierarchy)
-            {
-                c.awoken = true;
-                c.Send("Awake");
-                if (c is Behaviour b && b.enabled)
-                    c.Send("OnEnable");
-            }
+                Wake(c, false);
             return c;
         }
 
