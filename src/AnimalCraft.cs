@@ -174,13 +174,12 @@ public class AnimalCraft : MonoBehaviour {
 
     public void UseUnlocker()
     {
-        chest = null;
-
         RaycastHit hit;
         // Needs at least one unlocker. One is spent when unlocking starts, before progress
         // completes.
         if (!useUnlocker && ProtectedPrefs.GetInt("Unlocker")>0 && Physics.Raycast(raycast.position, raycast.forward, out hit, 10) && hit.transform != transform)
         {
+			chest = null;
 			if (hit.transform.tag == "LockChest" || hit.transform.tag == "KeyChest")
 			{
 				progressUnlocker.fillAmount = 0;

@@ -66,10 +66,10 @@ public class GameMenu : MonoBehaviour
 		pause = false;
 		// Frame rate, vSync and antialiasing are set again after each SetQualityLevel, which
 		// applies the level's own values.
+		QualitySettings.SetQualityLevel (qualityLevel);
 		Application.targetFrameRate = 30;
 		QualitySettings.vSyncCount = 0;
 		QualitySettings.antiAliasing = 0;
-		QualitySettings.SetQualityLevel (qualityLevel);
 			
 		scoresButton.text = Localization.GetText ("QA") + qualityLevel;
 	}

@@ -70,7 +70,7 @@ public class Generator : MonoBehaviour
 						animationComponent.Play ("Switcher");
 						aSource.Play ();
 						animationComponent ["Rotate"].speed = 0.3f;
-						animationComponent.Play ("Rotate");
+						animationComponent.Blend ("Rotate");
 						ProtectedPrefs.SetInt ("iLight", 1);
 				}
 		}

@@ -24,10 +24,18 @@ public class SDKManager : MonoBehaviour
 
     private void Awake()
     {
-        // The first instance wins, and later ones do not replace _instance.
+        // The first instance wins; a later copy (the menu loaded again) hands its more-games button to it
+        // and is destroyed before it calls the Android side.
         if (_instance == null)
         {
             _instance = this;
+        }
+        else
+        {
+            _instance.morGam = morGam;
+            _instance.MoreGameJudge();
+            Destroy(gameObject);
+            return;
         }
         if (ProtectedPrefs.HasKey("buyAds"))
         {
@@ -38,7 +46,8 @@ public class SDKManager : MonoBehaviour
             }
         }
 
-        // Order matters: GetAdsNum assigns jo on Android before MoreGameJudge calls through it.
+        // Order matters: GetAdsNum assigns jo on Android before MoreGameJudge calls through it; off
+        // Android jo stays null, and MoreGameJudge and the ad calls skip it.
         GetAdsNum();
         MoreGameJudge();
         DontDestroyOnLoad(gameObject);
@@ -94,8 +103,8 @@ public class SDKManager : MonoBehaviour
     public void MoreGameJudge()
     {
 
-        moregameNum = jo.Call<int>("HasMoreGameNum");
-        print("moregameNum " + moregameNum + "==HasMoreGameNum" + jo.Call<int>("HasMoreGameNum"));
+        moregameNum = jo?.Call<int>("HasMoreGameNum") ?? 0;
+        print("moregameNum " + moregameNum + "==HasMoreGameNum" + jo?.Call<int>("HasMoreGameNum"));
         if (MoregameNum == 1)
         {
             morGam.SetActive(true);
@@ -107,7 +116,7 @@ public class SDKManager : MonoBehaviour
     }
     public void MoreGameVieo()
     {
-        jo.Call("MoreGame");
+        jo?.Call("MoreGame");
     }
     /// <summary>
     /// num 0 shows an interstitial only if nothing was bought, and num 1 shows one regardless.
@@ -117,17 +126,17 @@ public class SDKManager : MonoBehaviour
         print("插屏广告");
         if (!IsBuy && num == 0)
         {
-            jo.Call("ShowInsertGG", 0);
+            jo?.Call("ShowInsertGG", 0);
         }
         else if (num == 1)
         {
-            jo.Call("ShowInsertGG", 1);
+            jo?.Call("ShowInsertGG", 1);
         }
     }
     public void AndriodVibrator()
     {
 
-        jo.Call("DeviceShake");
+        jo?.Call("DeviceShake");
     }
 
     /// <summary>
@@ -144,7 +153,7 @@ public class SDKManager : MonoBehaviour
         }
         if (AdsNum == 3)
         {
-            jo.Call("ShowInsertGG", 0);
+            jo?.Call("ShowInsertGG", 0);
         }
         else if (AdsNum == 2)
         {
@@ -179,7 +188,7 @@ public class SDKManager : MonoBehaviour
         }
         else if (AdsNum != 0 && keyName == "NONE")
         {
-            jo.Call("ShowInsertGG", 0);
+            jo?.Call("ShowInsertGG", 0);
         }
     }
     /// <summary>
@@ -250,7 +259,7 @@ public class SDKManager : MonoBehaviour
         if (ProtectedPrefs.GetInt("showAds") != 0)
         {
 
-            jo.Call("AddBuffState");
+            jo?.Call("AddBuffState");
         }
     }
 

@@ -28,6 +28,18 @@ public class AdsTests
     }
 
     [Fact]
+    public void OffAndroidPolicyOneIsAppliedAndNoMoreGamesAreShown()
+    {
+        Game.Launch(1, saved: () => Application.platform = RuntimePlatform.WindowsEditor);
+        Assert.Equal(1, Sdk.AdsNum);
+        Assert.Equal(0, ProtectedPrefs.GetInt("showAds"));
+        Assert.Same(Sdk, Game.Get<SDKManager>("SDKManager"));
+        Game.Load(0);
+        Assert.Null(Game.Find("MoreGameButChanger"));
+        Assert.Empty(AndroidActivity.Calls);
+    }
+
+    [Fact]
     public void ABoughtAdRemovalStopsEveryInterstitialButTheForcedOne()
     {
         Game.Launch(ads: 3, saved: () => ProtectedPrefs.SetInt("buyAds", 1));
@@ -84,6 +96,9 @@ public class AdsTests
         Assert.False(button.moreGam.activeSelf);
         Sdk.MoreGameVieo();
         Assert.Equal("MoreGame()", AndroidActivity.Calls.Last());
+        Game.Load(1);
+        Game.Load(0);
+        Assert.Equal(moreGames == 1, Game.Find("MoreGameButChanger") != null);
     }
 
     [Theory]

@@ -138,6 +138,8 @@ public class MenuTests
         Assert.Single(Object.FindObjectsOfType<AudioSource>(), s => s.name == "Audio Source");
         Assert.Single(Object.FindObjectsOfType<SDKManager>());
         Assert.Same(SDKManager._instance, Game.Get<SDKManager>("SDKManager"));
+        Assert.Single(AndroidActivity.Calls, "GetAdNum()");
+        Assert.Equal(2, ProtectedPrefs.GetInt("MainAds"));
     }
 
     [Fact]

@@ -196,7 +196,7 @@ namespace UnityEngine
         public static void Press(KeyCode key) => down.Add(key);
     }
 
-    public enum RuntimePlatform { Android = 11 }
+    public enum RuntimePlatform { WindowsEditor = 7, Android = 11 }
 
     public static class Application
     {

@@ -44,10 +44,18 @@ namespace UnityEngine
             foreach (AnimationState other in states.Values)
                 if (other != s)
                     other.playing = false;
+            Blend(animation);
+            return true;
+        }
+
+        /// <summary>Plays the clip as Play does, but leaves the others playing.</summary>
+        public void Blend(string animation)
+        {
+            if (!states.TryGetValue(animation, out AnimationState s))
+                return;
             if (!s.playing)
                 s.time = s.speed < 0 ? s.length : 0;
             s.playing = true;
-            return true;
         }
 
         public void Stop()
