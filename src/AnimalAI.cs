@@ -24,7 +24,7 @@ public class AnimalAI : MonoBehaviour {
 	Animation anim;
 	AudioSource soundAnimal;
 	PlayerStats playerStats;
-	AnimalGenerator animal;
+	AnimalGenerator animalGenerator;
 
 	bool death;
 	float currentAttackRange;
@@ -75,7 +75,7 @@ public class AnimalAI : MonoBehaviour {
 		tPlayer = GameObject.FindGameObjectWithTag("Player").transform;
 		playerStats = tPlayer.GetComponent<PlayerStats>();
 		bloodSplatGo = GameObject.FindGameObjectWithTag("BloodSplat").transform;
-		animal = GameObject.FindGameObjectWithTag("Island").GetComponent<AnimalGenerator>();
+		animalGenerator = GameObject.FindGameObjectWithTag("Island").GetComponent<AnimalGenerator>();
 	}
 
 	void Start ()
@@ -268,7 +268,7 @@ public class AnimalAI : MonoBehaviour {
 					soundAnimal.PlayOneShot(deathSound);
 				}
 
-				animal.GenerateAnimals((int)animalClass);
+				animalGenerator.GenerateAnimals((int)animalClass);
 				StartCoroutine(DropItems());
 			}
 			else

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class AnimalGenerator : MonoBehaviour {
 
-	GameObject g;
+	GameObject spawnedAnimal;
 	[SerializeField]
 	GameObject bearPrefab, boarPrefab, rabbitPrefab, stagPrefab;
 	[SerializeField]
@@ -77,6 +77,6 @@ public class AnimalGenerator : MonoBehaviour {
 	IEnumerator SpawnAnimals(GameObject _prefab, Transform _pos)
 	{
 		yield return new WaitForSeconds(spawnTime);
-		g = (GameObject)Instantiate(_prefab, _pos.position, Quaternion.identity);
+		spawnedAnimal = (GameObject)Instantiate(_prefab, _pos.position, Quaternion.identity);
 	}
 }

@@ -302,10 +302,10 @@ public class Float : MonoBehaviour
     /// </summary>
     private static bool PointIsInsideMeshCollider(Collider c, Vector3 p)
 	{
-		Vector3[] DIRECTIONS = {Vector3.up, Vector3.down, Vector3.left,
+		Vector3[] directions = {Vector3.up, Vector3.down, Vector3.left,
             Vector3.right, Vector3.forward, Vector3.back};
 
-		foreach (Vector3 dir in DIRECTIONS) //для каждого вокселя проверяем попадание лучом по координатам вокселя в коллайдер(с каждой стороны по своему)..
+		foreach (Vector3 dir in directions) //для каждого вокселя проверяем попадание лучом по координатам вокселя в коллайдер(с каждой стороны по своему)..
 		{
 			RaycastHit hit;
 			if (!c.Raycast(new Ray(p - dir * 1000.0f, dir), out hit, 1000.0f)) //луч не может идти дальше 1000 единиц координат
@@ -322,24 +322,24 @@ public class Float : MonoBehaviour
     /// </summary>
     private static void FindClosestPoints(IList<Vector3> list, out int firstIndex, out int secondIndex)
 	{
-		float num = float.MaxValue;
-		float num2 = float.MinValue;
+		float minDistance = float.MaxValue;
+		float maxDistance = float.MinValue;
 		firstIndex = 0;
 		secondIndex = 1;
 		for (int i = 0; i < list.Count - 1; i++)
 		{
 			for (int j = i + 1; j < list.Count; j++)
 			{
-				float num3 = Vector3.Distance(list[i], list[j]);
-				if (num3 < num)
+				float distance = Vector3.Distance(list[i], list[j]);
+				if (distance < minDistance)
 				{
-					num = num3;
+					minDistance = distance;
 					firstIndex = i;
 					secondIndex = j;
 				}
-				if (num3 > num2)
+				if (distance > maxDistance)
 				{
-					num2 = num3;
+					maxDistance = distance;
 				}
 			}
 		}
@@ -354,14 +354,14 @@ public class Float : MonoBehaviour
 		}
 		while (list.Count > targetCount)
 		{
-			int index;
-			int index2;
-			FindClosestPoints(list, out index, out index2);
-			Vector3 item = (list[index] + list[index2]) * 0.5f;
+			int firstIndex;
+			int secondIndex;
+			FindClosestPoints(list, out firstIndex, out secondIndex);
+			Vector3 midpoint = (list[firstIndex] + list[secondIndex]) * 0.5f;
 			// The higher index is removed first so the lower index stays valid.
-			list.RemoveAt(index2);
-			list.RemoveAt(index);
-			list.Add(item);
+			list.RemoveAt(secondIndex);
+			list.RemoveAt(firstIndex);
+			list.Add(midpoint);
 		}
 	}
 

@@ -35,20 +35,20 @@ public class FloatItemSpawner : MonoBehaviour
 						}
 				} else {
 						if (sTime >= spawnTimer) {
-								SpawingOnLand ();
+								SpawningOnLand ();
 						} else {
 								sTime += Time.deltaTime;
 						}
 				}
 		}
 
-		void SpawingOnLand ()
+		void SpawningOnLand ()
 		{
-				int randomTorp = Random.Range (0, items.Length);
+				int randomIndex = Random.Range (0, items.Length);
 				// On land only indices 0, 9 and 14 spawn; other rolls just restart the timer.
 				// Index 14 needs at least 15 entries.
-				if (randomTorp == 0 || randomTorp == 9 || randomTorp == 14) {
-						Instantiate (Resources.Load ("FloatItems/" + items [randomTorp].name), 
+				if (randomIndex == 0 || randomIndex == 9 || randomIndex == 14) {
+						Instantiate (Resources.Load ("FloatItems/" + items [randomIndex].name), 
 				new Vector3 (Random.Range (425, 444), 0, Random.Range (520, 530)), Quaternion.identity);
 				}
 				sTime = 0;
@@ -57,20 +57,20 @@ public class FloatItemSpawner : MonoBehaviour
 
 		void SpawningProcess ()
 		{
-				int randomTorp = Random.Range (0, items.Length);               
+				int randomIndex = Random.Range (0, items.Length);               
 
 				// Index 8 spawns only while isSpawnBomb is set; otherwise nothing spawns this
 				// cycle. Integer Random.Range excludes the upper bound.
-				if (randomTorp == 8) {                
+				if (randomIndex == 8) {                
 						if (isSpawnBomb) {                
-								Instantiate (Resources.Load ("FloatItems/" + items [randomTorp].name), 
+								Instantiate (Resources.Load ("FloatItems/" + items [randomIndex].name), 
 					new Vector3 (Random.Range (20, 50), -0.1f, Random.Range (20, 50)), Quaternion.identity);
 								print ("出现地雷");
 						} else {
-								randomTorp = 6;
+								randomIndex = 6;
 						}
 				} else {
-						Instantiate (Resources.Load ("FloatItems/" + items [randomTorp].name), 
+						Instantiate (Resources.Load ("FloatItems/" + items [randomIndex].name), 
 				new Vector3 (Random.Range (-15, 15), -0.1f, Random.Range (-15, 15)), Quaternion.identity);	
 				}
 				sTime = 0;

@@ -45,12 +45,12 @@ public class Generator : MonoBehaviour
 
 		public void SwitchLight (bool _state)
 		{
-				GameObject[] switchigLight = GameObject.FindGameObjectsWithTag ("Light");
-				for (int i = 0; i < switchigLight.Length; i++) {
-						if (switchigLight [i] != null) {
+				GameObject[] switchingLights = GameObject.FindGameObjectsWithTag ("Light");
+				for (int i = 0; i < switchingLights.Length; i++) {
+						if (switchingLights [i] != null) {
 								// The first child of each Light-tagged object is what gets shown
 								// or hidden.
-								switchigLight [i].transform.GetChild (0).gameObject.SetActive (_state); 
+								switchingLights [i].transform.GetChild (0).gameObject.SetActive (_state); 
 						}		
 				}
 				iLight = _state;

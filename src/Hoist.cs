@@ -30,7 +30,7 @@ public class Hoist : MonoBehaviour
 				animation.Stop ();
 				CheckPlatformDown ();
 				CheckPlatformUp ();
-				GroundCHeck ();
+				GroundCheck ();
 				isMove = false;
 		}
 
@@ -51,7 +51,7 @@ public class Hoist : MonoBehaviour
 								animation.Stop ();
 								CheckPlatformDown ();
 								CheckPlatformUp ();
-								GroundCHeck ();
+								GroundCheck ();
 						}
 				}
 		}
@@ -106,7 +106,7 @@ public class Hoist : MonoBehaviour
 				}
 		}
 
-		void GroundCHeck ()
+		void GroundCheck ()
 		{
 				RaycastHit hit;
 				// Unlimited range. The down button shows only when the platform is more than 1
