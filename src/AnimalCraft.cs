@@ -41,7 +41,7 @@ public class AnimalCraft : MonoBehaviour {
 	private void Awake()
 	{
 		animationManager = GetComponent<AnimationManager>();
-		inventoryManager = (Inventory)GameObject.Find("GameController").GetComponent(typeof(Inventory));
+		inventoryManager = GameObject.Find("GameController").GetComponent<Inventory>();
 		progressKnife = buttonKnife.transform.GetChild(0).GetComponent<Image>();
 		progressUnlocker = buttonUnlocker.transform.GetChild(0).GetComponent<Image>();
 		fpc = GetComponent<FirstPersonController>();

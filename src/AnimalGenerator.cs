@@ -77,6 +77,6 @@ public class AnimalGenerator : MonoBehaviour {
 	IEnumerator SpawnAnimals(GameObject _prefab, Transform _pos)
 	{
 		yield return new WaitForSeconds(spawnTime);
-		spawnedAnimal = (GameObject)Instantiate(_prefab, _pos.position, Quaternion.identity);
+		spawnedAnimal = Instantiate(_prefab, _pos.position, Quaternion.identity);
 	}
 }

@@ -42,7 +42,7 @@ public class FoundationHP : MonoBehaviour
 				// The block directly above, within 1 unit, is renamed to base name|x|y|z (the part
 				// before any '(') and made non-kinematic so it can fall.
 				if (Physics.Raycast (transform.position, transform.up, out hit, 1) && hit.transform != transform) {
-						hit.transform.gameObject.name = hit.transform.gameObject.name.Split ("("[0]) [0] + "|" + hit.transform.position.x + "|" + 
+						hit.transform.gameObject.name = hit.transform.gameObject.name.Split ('(') [0] + "|" + hit.transform.position.x + "|" + 
 								hit.transform.position.y + "|" + hit.transform.position.z;
 						if (hit.transform.gameObject.GetComponent<Rigidbody> () != null) {
 								hit.transform.gameObject.GetComponent<Rigidbody> ().isKinematic = false;
